@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace MoneyContribution
+{
+    public partial class App : Application
+    {
+    }
+}
