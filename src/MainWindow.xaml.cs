@@ -577,6 +577,14 @@ namespace MoneyContribution
 
         public void bind_user_names()
         {
+            bind_user_names(dd_user_name);
+        }
+
+        /// <summary>
+        /// Lists Name from Users in the given ComboBox. Manage lists its members with it too.
+        /// </summary>
+        public static void bind_user_names(ComboBox dd_user_name)
+        {
             try
             {
                 if (File.Exists("database.db3"))
@@ -780,9 +788,10 @@ namespace MoneyContribution
         private void menu_manage_users_Click(object sender, RoutedEventArgs e)
         {
             Manage man = new Manage();
-            // Show returns at once, and dd_user_name is not rebound here after changes made in
-            // Manage.
-            man.Show();
+            // ShowDialog returns when Manage closes. dd_user_name is then bound again, so a
+            // member added or renamed there can be paid at once.
+            man.ShowDialog();
+            bind_user_names();
         }
         private void Button_Click(object sender, RoutedEventArgs e)
         {
