@@ -103,64 +103,40 @@ namespace MoneyContribution
                                 // i holds the latest saved group size.
                                 i = Convert.ToInt32(dt.Rows[0].ItemArray[0].ToString());
                             }
-                            cmd.CommandText = "if Users exists";
-                            cmd.ExecuteNonQuery();
-                            SQLiteDataAdapter dA3 = new SQLiteDataAdapter();
-                            dA3.SelectCommand = cmd;
-                            SQLiteDataReader dr3 = cmd.ExecuteReader();
-                            while (dr3.Read())
+                            if (TableExists("Users", conn) == true)
                             {
-                                cmd.CommandText = "SELECT (Name) FROM sqlite_master WHERE type='table' AND name='Users'";
-                            }
-                            cmd.ExecuteNonQuery();
-                            SQLiteDataAdapter dA2 = new SQLiteDataAdapter();
-                            dA2.SelectCommand = cmd;
-                            SQLiteDataReader dr2 = cmd.ExecuteReader();
-                            while (dr2.Read())
-                            {
-                                if (TableExists("Users", conn) == true)
+                                cmd.CommandText = "SELECT Name FROM Users";
+                                cmd.ExecuteNonQuery();
+                                SQLiteDataAdapter dA4 = new SQLiteDataAdapter();
+                                dA4.SelectCommand = cmd;
+                                SQLiteDataReader dr = cmd.ExecuteReader();
+                                while (dr.Read())
                                 {
-                                    cmd.CommandText = "SELECT Name FROM Users";
+                                    count = count + 1;
+                                }
+                                dr.Close();
+                                if (i>count)
+                                {
+                                    // Dropping Users removes every name and its Amount_Paid.
+                                    // The UserDetails history and NoOfUsers are not touched.
+                                    string sql = "drop table if exists Users";
+
+                                    cmd.CommandText = sql;
                                     cmd.ExecuteNonQuery();
-                                    SQLiteDataAdapter dA4 = new SQLiteDataAdapter();
-                                    dA4.SelectCommand = cmd;
-                                    SQLiteDataReader dr = cmd.ExecuteReader();
-                                    while (dr.Read())
-                                    {
-                                        count = count + 1;
-                                    }
-                                    dr.Close();
-                                    DataTable dt2 = new DataTable();
-                                    dA3.Fill(dt2);
-                                    if (dt2.Rows.Count > 0)
-                                    {
-                                        count = Convert.ToInt32(dt.Rows[0].ItemArray[0].ToString());
-
-                                    }
-                                    if (i>count)
-                                    {
-                                        // Dropping Users removes every name and its Amount_Paid.
-                                        // The UserDetails history and NoOfUsers are not touched.
-                                        string sql = "drop table if exists Users";
-
-                                        cmd.CommandText = sql;
-                                        cmd.ExecuteNonQuery();
-                                        lbl_less_user.Content = "Please enter name of every users again!";
-                                        runFirst();
-                                        canvas_no_user.Visibility = Visibility.Visible;
-                                        canvas_home.Visibility = Visibility.Hidden;
-                                        canvas_number_of_users.Visibility = Visibility.Hidden;
-                                    }
-                                    if (i==count)
-                                    {
-                                        bind_user_names();
-                                        canvas_home.Visibility = Visibility.Visible;
-                                        canvas_no_user.Visibility = Visibility.Hidden;
-                                        canvas_number_of_users.Visibility = Visibility.Hidden;
-                                    }
+                                    lbl_less_user.Content = "Please enter name of every users again!";
+                                    runFirst();
+                                    canvas_no_user.Visibility = Visibility.Visible;
+                                    canvas_home.Visibility = Visibility.Hidden;
+                                    canvas_number_of_users.Visibility = Visibility.Hidden;
+                                }
+                                if (i==count)
+                                {
+                                    bind_user_names();
+                                    canvas_home.Visibility = Visibility.Visible;
+                                    canvas_no_user.Visibility = Visibility.Hidden;
+                                    canvas_number_of_users.Visibility = Visibility.Hidden;
                                 }
                             }
-                            dr3.Close();
                             conn.Close();
                         }
                     }
