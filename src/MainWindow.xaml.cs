@@ -831,10 +831,18 @@ namespace MoneyContribution
                             // so the saved group size survives.
                             cmd.CommandText = "delete from Users";
                             cmd.ExecuteNonQuery();
-                            cmd.CommandText = "delete from UserDetails";
-                            cmd.ExecuteNonQuery();
-                            cmd.CommandText = "delete from Total_Money";
-                            cmd.ExecuteNonQuery();
+                            // UserDetails first appears with the first payment and Total_Money with the
+                            // first Show Data, so each is emptied only when it exists.
+                            if (TableExists("UserDetails", conn) == true)
+                            {
+                                cmd.CommandText = "delete from UserDetails";
+                                cmd.ExecuteNonQuery();
+                            }
+                            if (TableExists("Total_Money", conn) == true)
+                            {
+                                cmd.CommandText = "delete from Total_Money";
+                                cmd.ExecuteNonQuery();
+                            }
                             // Users ends with one row named 'No Data' and a NULL Amount_Paid,
                             // which bind_user_names then lists.
                             cmd.CommandText = "insert into Users(Name) values('No Data')";
