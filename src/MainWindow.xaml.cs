@@ -142,8 +142,9 @@ namespace MoneyContribution
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -348,7 +349,14 @@ namespace MoneyContribution
 
                 #endregion
 
-                if (File.Exists("database.db3"))
+                // An empty box, 0 or a negative size would never let btn_add_Click lock the input,
+                // so nothing is saved and the size is asked for again.
+                int no_of_users = 0;
+                if (!int.TryParse(txt_no_of_users.Text, out no_of_users) || no_of_users < 1)
+                {
+                    lbl_message.Content = "Please enter number of users!";
+                }
+                else if (File.Exists("database.db3"))
                 {
                     using (var conn = new SQLiteConnection("data source=database.db3"))
                     {
