@@ -537,7 +537,7 @@ namespace MoneyContribution
             App.Current.Shutdown();
         }
 
-        private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
+        private void txt_money_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Same rule as txt_no_of_users_TextChanged: text that no longer parses as an int loses
             // the characters just inserted, e.g. "12a" goes back to "12".
@@ -670,7 +670,7 @@ namespace MoneyContribution
                                 // Total_Amount is the running total after it, e.g. 25 and 65.
                                 cmd.Parameters.AddWithValue("@total_amount", amount_paid);
                                 // The time is stored as text in the current culture's format.
-                                // Button_Click orders history by ID, not by this column.
+                                // btn_show_all_Click orders history by ID, not by this column.
                                 cmd.Parameters.AddWithValue("@date_time", DateTime.Now.ToString());
                                 cmd.ExecuteNonQuery();
                                 lbl_add_money.Content = "Successfully saved!";
@@ -777,7 +777,7 @@ namespace MoneyContribution
             man.ShowDialog();
             bind_user_names();
         }
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void btn_show_all_Click(object sender, RoutedEventArgs e)
         {
             try
             {
