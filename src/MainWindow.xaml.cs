@@ -78,7 +78,7 @@ namespace MoneyContribution
         {
             try
             {
-                int i=0;
+                int no_of_users=0;
                 // This local count hides the field of the same name, so nothing here changes the
                 // tally that btn_add_Click uses.
                 int count = 0;
@@ -100,8 +100,7 @@ namespace MoneyContribution
                             dA.Fill(dt);
                             if (dt.Rows.Count > 0)
                             {
-                                // i holds the latest saved group size.
-                                i = Convert.ToInt32(dt.Rows[0].ItemArray[0].ToString());
+                                no_of_users = Convert.ToInt32(dt.Rows[0].ItemArray[0].ToString());
                             }
                             if (TableExists("Users", conn) == true)
                             {
@@ -115,7 +114,7 @@ namespace MoneyContribution
                                     count = count + 1;
                                 }
                                 dr.Close();
-                                if (i>count)
+                                if (no_of_users>count)
                                 {
                                     // Dropping Users removes every name and its Amount_Paid.
                                     // The UserDetails history and NoOfUsers are not touched.
@@ -129,7 +128,7 @@ namespace MoneyContribution
                                     canvas_home.Visibility = Visibility.Hidden;
                                     canvas_number_of_users.Visibility = Visibility.Hidden;
                                 }
-                                if (i==count)
+                                if (no_of_users==count)
                                 {
                                     bind_user_names();
                                     canvas_home.Visibility = Visibility.Visible;
