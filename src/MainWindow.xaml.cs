@@ -106,8 +106,6 @@ namespace MoneyContribution
                             {
                                 cmd.CommandText = "SELECT Name FROM Users";
                                 cmd.ExecuteNonQuery();
-                                SQLiteDataAdapter dA4 = new SQLiteDataAdapter();
-                                dA4.SelectCommand = cmd;
                                 SQLiteDataReader dr = cmd.ExecuteReader();
                                 while (dr.Read())
                                 {
