@@ -79,9 +79,7 @@ namespace MoneyContribution
             try
             {
                 int no_of_users=0;
-                // This local count hides the field of the same name, so nothing here changes the
-                // tally that btn_add_Click uses.
-                int count = 0;
+                int no_of_names = 0;
                 if (File.Exists("database.db3"))
                 {
                     using (var conn = new SQLiteConnection("data source=database.db3"))
@@ -109,10 +107,10 @@ namespace MoneyContribution
                                 SQLiteDataReader dr = cmd.ExecuteReader();
                                 while (dr.Read())
                                 {
-                                    count = count + 1;
+                                    no_of_names = no_of_names + 1;
                                 }
                                 dr.Close();
-                                if (no_of_users>count)
+                                if (no_of_users>no_of_names)
                                 {
                                     // Dropping Users removes every name and its Amount_Paid.
                                     // The UserDetails history and NoOfUsers are not touched.
@@ -126,7 +124,7 @@ namespace MoneyContribution
                                     canvas_home.Visibility = Visibility.Hidden;
                                     canvas_number_of_users.Visibility = Visibility.Hidden;
                                 }
-                                if (no_of_users==count)
+                                if (no_of_users==no_of_names)
                                 {
                                     bind_user_names();
                                     canvas_home.Visibility = Visibility.Visible;
